@@ -56,19 +56,19 @@ public class Spawner : MonoBehaviour
         if (rng <= 4)
         {
             enemy = Instantiate(melee,GetPos(Area), Quaternion.identity);
-            enemy.GetComponent<Enemy_Themplate>().eCDTDebuff = eSpeedDebuff;
+            enemy.GetComponent<Enemy_Themplate>().eSpeedDebuff = eSpeedDebuff;
             enemy.GetComponent<Enemy_Themplate>().eCDTDebuff = eCDTDebuff;
         }
         else if (rng <= 6)
         {
             enemy = Instantiate(ranged, GetPos(Area), Quaternion.identity);
-            enemy.GetComponent<Range>().eCDTDebuff = eSpeedDebuff;
+            enemy.GetComponent<Range>().eSpeedDebuff = eSpeedDebuff;
             enemy.GetComponent<Range>().eCDTDebuff = eCDTDebuff;
         }
         else
         {
             enemy = Instantiate(bomber, GetPos(Area), Quaternion.identity);
-            enemy.GetComponent<Bomb>().eCDTDebuff = eSpeedDebuff;
+            enemy.GetComponent<Bomb>().eSpeedDebuff = eSpeedDebuff;
             enemy.GetComponent<Bomb>().eCDTDebuff = eCDTDebuff;
 
         }

@@ -1,0 +1,4 @@
+//bomber enemy
+public class Bomb : Enemy_Themplate
+{
+}

@@ -1,0 +1,4 @@
+//ranged enemy
+public class Range : Enemy_Themplate
+{
+}
