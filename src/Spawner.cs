@@ -79,20 +79,20 @@ public class Spawner : MonoBehaviour
     {
         Vector2 vector = new Vector2();
         
-        bool israndomSucccess = false;
+        bool isRandomSuccess = false;
         // Up to 200 tries to find a point with nothing on the mask within radius 8. If none is
         // found, the enemy spawns at the world origin.
-        for (int i = 0; !israndomSucccess && i < 200; i++)
+        for (int i = 0; !isRandomSuccess && i < 200; i++)
         {
             vector = GetRandomPos(Area);
             Collider2D[] collider2Ds = Physics2D.OverlapCircleAll(vector, 8, mask);
             if (collider2Ds.Length == 0)
             {
-                israndomSucccess = true;
+                isRandomSuccess = true;
                 break;
             }
         }
-        if (israndomSucccess)
+        if (isRandomSuccess)
         {
             return vector;
         }
