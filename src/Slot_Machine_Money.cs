@@ -166,7 +166,7 @@ public class Slot_Machine_Money : MonoBehaviour
             if (spinTrue[x])
             {
                 // The integer range is 0 to 6, so sprites needs at least 7 entries.
-                slotsSprite[x].sprite = sprites[UnityEngine.Random.Range(0, 7)];
+                slotsSprite[x].sprite = sprites[Random.Range(0, 7)];
             }
         }
     }
